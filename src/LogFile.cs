@@ -161,9 +161,9 @@ namespace welnotia.notify
             Regex rgx = new Regex(pattern);
             _ApplicationName = rgx.Replace(ApplicationName, "");
 
-            if (!Directory.Exists(Path.Combine(@"c:\logs\", _ApplicationName)))
+            if (!Directory.Exists(Path.Combine(@"c:\logs", _ApplicationName)))
             {
-                Directory.CreateDirectory(Path.Combine(@"c:\logs\", _ApplicationName));
+                Directory.CreateDirectory(Path.Combine(@"c:\logs", _ApplicationName));
             }
         }
 	}
