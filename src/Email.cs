@@ -104,7 +104,11 @@ namespace welnotia.notify
 
                 // The client is not set to use SSL, so the message and any credentials go over a
                 // plain connection unless the server setup handles it otherwise.
-                smtpClient.Send(message);
+                using (smtpClient)
+                using (message)
+                {
+                    smtpClient.Send(message);
+                }
 
             }
             catch

@@ -54,10 +54,17 @@ namespace welnotia.notify
             }
             catch
             {
-                ev = new WindowsEventLog();
-                // Any failure above is only reported to the event log; the object is still
-                // returned and later writes are skipped until the file can be made.
-                ev.WriteEvent(_ApplicationName, "Couldn't create welnotia.notify.LogFile object\nLog file:" + _LogFile, EventLogEntryType.Error);
+                // Any failure above is only reported to the event log, if that can be written;
+                // the object is still returned and later writes are skipped until the file can
+                // be made.
+                try
+                {
+                    ev = new WindowsEventLog();
+                    ev.WriteEvent(_ApplicationName, "Couldn't create welnotia.notify.LogFile object\nLog file:" + _LogFile, EventLogEntryType.Error);
+                }
+                catch
+                {
+                }
             }
 		}
 
@@ -82,8 +89,14 @@ namespace welnotia.notify
                 }
                 catch
                 {
-                    evlog = new WindowsEventLog();
-                    evlog.WriteEvent(_ApplicationName, "Couldn't create welnotia.notify.LogFile object\nLog file:" + _LogFile, EventLogEntryType.Error);
+                    try
+                    {
+                        evlog = new WindowsEventLog();
+                        evlog.WriteEvent(_ApplicationName, "Couldn't create welnotia.notify.LogFile object\nLog file:" + _LogFile, EventLogEntryType.Error);
+                    }
+                    catch
+                    {
+                    }
                 }
             }
             
@@ -118,10 +131,10 @@ namespace welnotia.notify
             {
                 // Opens and closes the file for every line, so other processes can read or rotate
                 // it between writes.
-                StreamWriter sw = File.AppendText(_LogFile);
-                sw.WriteLine(LogMessage);
-                sw.Close();
-                sw = null;
+                using (StreamWriter sw = File.AppendText(_LogFile))
+                {
+                    sw.WriteLine(LogMessage);
+                }
             }
             catch
             {

@@ -102,10 +102,12 @@ namespace welnotia.notify
                     Thread.Sleep(12000);
                 }
 
-                EventLog el = new EventLog();
-                el.Source = _Source;
-                // Example: "Billing" and "started" are logged as "Billing: started".
-                el.WriteEntry(ApplicationName + ": " + EventMessage, EntryType, EventId);
+                using (EventLog el = new EventLog())
+                {
+                    el.Source = _Source;
+                    // Example: "Billing" and "started" are logged as "Billing: started".
+                    el.WriteEntry(ApplicationName + ": " + EventMessage, EntryType, EventId);
+                }
             }
             catch
             {

@@ -7,6 +7,7 @@ using Xunit;
 namespace tests
 {
     // Each test runs in a fresh temporary folder, where Mono puts the folder named c:\logs.
+    [Collection("Event log")]
     public class LogFileTests : IDisposable
     {
         private readonly string _Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -82,6 +83,18 @@ namespace tests
             EventLogEntry[] entries = WindowsEventLogTests.EntriesWith(message);
             Assert.True(entries.Length > reported);
             Assert.Equal(EventLogEntryType.Error, entries[entries.Length - 1].EntryType);
+
+            // Nor does it throw where the event source can't be made either: Mono's store sits under the blocking file.
+            string eventLogType = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.GetFullPath(@"c:\logs/eventlog"));
+            try
+            {
+                new LogFile("Blocked").WriteLine("lost", true);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", eventLogType);
+            }
         }
     }
 }

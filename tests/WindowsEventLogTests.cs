@@ -6,6 +6,8 @@ using Xunit;
 
 namespace tests
 {
+    // Shares a collection with LogFileTests, which points the event log elsewhere for a moment.
+    [Collection("Event log")]
     public class WindowsEventLogTests
     {
         // Entries of earlier runs stay in the event log folder, so each test looks only for its own unique text.
