@@ -3,7 +3,6 @@ using System.IO;
 using System.Diagnostics;
 using System.Configuration;
 using System.Text.RegularExpressions;
-using System.Security.Permissions;
 
 namespace welnotia.notify
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Security.Authentication.ExtendedProtection;
-using System.Security.Permissions;
 using System.Threading;
 
 namespace welnotia.notify
